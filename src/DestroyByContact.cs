@@ -54,8 +54,8 @@ public class DestroyByContact : MonoBehaviour
                 return;
             }
             else {
-                // At level 1 any hit ends the game. The ship object itself is destroyed by
-                // PlayerController's own trigger handler.
+                // At level 1 any hit ends the game. The ship object itself is destroyed below,
+                // together with this object.
                 if (playerController.GetPlayerLevel() == 1)
                 {
                     Instantiate(playerExplosion, transform.position, transform.rotation);

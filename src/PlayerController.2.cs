@@ -5,7 +5,7 @@ using UnityEngine;
 /// Ship movement, level-based spread firing, and hit handling; playerLevel is kept at most 3 and
 /// indexes shotSpawns, which needs one slot per level.
 /// </summary>
-public class PlayerController : MonoBehaviour
+public partial class PlayerController : MonoBehaviour
 {
 	public Boundary boundary;
 	public float speed;

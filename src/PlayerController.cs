@@ -7,68 +7,21 @@ public class Boundary
     public float xMin, xMax, yMin, yMax;
 }
 
-public class PlayerController : MonoBehaviour
+public partial class PlayerController : MonoBehaviour
 {
-    private AudioSource audioSource;
     public GameObject powerUpSound;
     private bool isInvincible;
     public float tiltValue = 5.0f;
-    public float speed;
-    private int playerLevel;
-    private GameController gameController;
     public ParticleSystem playerEngine;
-    public Boundary boundary;
 
-    public GameObject shot;
-    public Transform[] shotSpawns;
     public Transform[] powerUpShotSpawns;
     public Transform[] maxLevelShotSpawns;
-    public float fireRate;
-
-    private float nextFire;
-
-    void Start()
-    {
-        audioSource = GetComponent<AudioSource>();
-        playerLevel = 1;
-        isInvincible = false;
-        // This local shadows the playerEngine field, which keeps its inspector value.
-        GameObject playerEngine = GameObject.FindWithTag("PlayerEngine");
-        GameObject gameControllerObject = GameObject.FindWithTag("GameController");
-        if (gameControllerObject != null)
-        {
-            gameController = gameControllerObject.GetComponent<GameController>();
-        }
-    }
-
-    void Update()
-    {
-        // Shooting
-        if (Input.GetButton("Fire1") && Time.time > nextFire)
-        {
-            // Shots fire at most once per fireRate seconds while Fire1 is held.
-            nextFire = Time.time + fireRate;
-            if (playerLevel == 1)
-            {
-                NormalTypeShot();
-            }
-            if (playerLevel == 2)
-            {
-                PowerUpTypeShot();
-            }
-            if (playerLevel == 3)
-            {
-                MaxTypeShot();
-            }
-            audioSource.Play();
-        }
-    }
 
     void OnTriggerEnter2D (Collider2D other)
     {
-        // Enemy bullets and the boss body destroy the ship at any level. Level loss applies only
-        // to contacts handled by DestroyByContact.
-        if (other.tag == "Enemy Bullet" || other.tag == "Boss")
+        // The boss body destroys the ship at any level. Enemy bullets and ships are handled by
+        // DestroyByContact, which costs a level above level 1.
+        if (other.tag == "Boss")
         {
             // takine one life only
             playerEngine.Stop();
@@ -96,27 +49,6 @@ public class PlayerController : MonoBehaviour
         for (int i = 0; i < maxLevelShotSpawns.Length; i++)
         {
             Instantiate(shot, maxLevelShotSpawns[i].position, maxLevelShotSpawns[i].rotation);
-        }
-    }
-
-    public int GetPlayerLevel() {
-        return playerLevel;
-    }
-
-    public void LevelUp() {
-        playerLevel += 1;
-        // Level is clamped to 1 to 3, matching the three shot types.
-        if (playerLevel > 3) {
-            playerLevel = 3;
-        }
-    }
-
-    public void LevelDown()
-    {
-        playerLevel -= 1;
-        if (playerLevel < 1)
-        {
-            playerLevel = 1;
         }
     }
 
@@ -155,10 +87,6 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public void GetTempInvicible() {
         StartCoroutine(CountDownTempInvincibility());
-    }
-
-    public bool GetTempInvicibleValue() {
-        return isInvincible;
     }
 
     IEnumerator CountDownTempInvincibility() {

@@ -13,10 +13,13 @@ public class StraightMovement : MonoBehaviour
         // Velocity is set once. Wrapping moves the position without changing it, so the bullet
         // keeps its heading.
         rb2D.velocity = transform.up * speed;
+        timesWrapped = 0;
 	}
 
     public void IncrementTimesWrapped() {
         // Starts at 0 per bullet. DestroyByBoundary allows wraps while this is below 3.
+        // Only player bullets keep a wrap count.
+        if(tag == "Player Bullet")
         timesWrapped++;
     }
 
