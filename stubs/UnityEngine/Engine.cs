@@ -15,7 +15,7 @@ namespace UnityEngine
         // The scenes of the build settings, by name; each builds its scene's objects.
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
         public static string Scene { get; private set; }
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
         public static IEnumerable<GameObject> Objects => objects;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
