@@ -24,7 +24,7 @@ public static class Scenes
     {
         if (!buttons.TryGetValue(label, out var entry))
             return false;
-        if (entry.button != null && entry.button.enabled && (entry.prompt == null || entry.prompt.enabled))
+        if (entry.button.enabled && (entry.prompt == null || entry.prompt.enabled))
             entry.onClick();
         return true;
     }
@@ -56,7 +56,7 @@ public static class Scenes
         background.AddComponent<BGScroller>().scrollSpeed = 0.1f;
 
         GameObject enemyBullet = Body("Enemy Bullet", "Enemy Bullet", 0.1f, 0.2f);
-        enemyBullet.AddComponent<StraightMovement>().speed = -5.0f;
+        enemyBullet.AddComponent<StraightMovement>().speed = -4.0f;
         Contact(enemyBullet, 0);
         Engine.Prefab(enemyBullet);
 
@@ -70,7 +70,7 @@ public static class Scenes
             ship.AddComponent<AudioSource>();
             weapon.shot = enemyBullet;
             weapon.shotSpawn = Make("Shot Spawn", y: -0.3f, parent: ship.transform).transform;
-            weapon.fireRate = 2.0f;
+            weapon.fireRate = 3.0f;
             weapon.delay = 1.0f;
         }
         GameObject enemyB = Body("Enemy B", "Enemy B", 0.5f, 0.5f);

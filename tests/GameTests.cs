@@ -133,7 +133,7 @@ public class GameTests
         GameObject shot = Live("Enemy Bullet")[0];
         Vector3 toPlayer = player.transform.position - shot.transform.position;
         Vector2 velocity = shot.GetComponent<Rigidbody2D>().velocity;
-        Assert.True((toPlayer.x * velocity.x + toPlayer.y * velocity.y) / (toPlayer.magnitude * 5.0f) > 0.99f);
+        Assert.True((toPlayer.x * velocity.x + toPlayer.y * velocity.y) / (toPlayer.magnitude * ((Vector3)velocity).magnitude) > 0.99f);
         Object.Destroy(player);
 
         var singles = new System.Collections.Generic.HashSet<GameObject>();

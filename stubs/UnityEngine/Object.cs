@@ -110,7 +110,7 @@ namespace UnityEngine
             return component;
         }
 
-        public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag && !o.destroyed);
+        public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
