@@ -131,6 +131,7 @@ public class GameTests
             Engine.Step();
         Engine.Step();
         GameObject shot = Live("Enemy Bullet")[0];
+        Assert.Contains(Live("Enemy A"), ship => Vector3.Distance(ship.transform.position, shot.transform.position) < 0.5f);
         Vector3 toPlayer = player.transform.position - shot.transform.position;
         Vector2 velocity = shot.GetComponent<Rigidbody2D>().velocity;
         Assert.True((toPlayer.x * velocity.x + toPlayer.y * velocity.y) / (toPlayer.magnitude * ((Vector3)velocity).magnitude) > 0.99f);
@@ -258,6 +259,8 @@ public class GameTests
             {
                 Assert.Equal(12, lifeBar.transform.childCount);
                 Assert.Equal("Score: 1500", game.scoreText.text);
+                Assert.NotEmpty(Live("Enemy Bullet"));
+                Assert.All(Live("Enemy Bullet"), shot => Assert.InRange(Vector3.Distance(shot.transform.position, core.position), 0.0f, 3.0f));
                 Engine.Run(5.0f);
                 Assert.True(shield.enabled);
                 Shoot(core);
