@@ -12,6 +12,9 @@ public static class Scenes
     public static readonly Dictionary<string, (Button button, Canvas prompt, Action onClick)> buttons =
         new Dictionary<string, (Button, Canvas, Action)>();
 
+    // The prefabs that several objects point at, one of each a scene.
+    static GameObject playerExplosion, playerHitSound, enemyExplosion, powerUp;
+
     public static void Register()
     {
         Engine.Scenes["Main Menu"] = MainMenu;
@@ -54,6 +57,13 @@ public static class Scenes
         GameObject background = Make("Background");
         background.AddComponent<Renderer>();
         background.AddComponent<BGScroller>().scrollSpeed = 0.1f;
+        playerExplosion = Effect("Player Explosion");
+        playerHitSound = Effect("Player Hit Sound");
+        enemyExplosion = Effect("Enemy Explosion");
+        powerUp = Body("Power-up", "PowerUP", 0.4f, 0.4f);
+        powerUp.AddComponent<PowerUP>().pickUpSound = Effect("Pick Up Sound");
+        powerUp.AddComponent<StraightMovement>().speed = -1.0f;
+        Engine.Prefab(powerUp);
 
         GameObject enemyBullet = Body("Enemy Bullet", "Enemy Bullet", 0.1f, 0.2f);
         enemyBullet.AddComponent<StraightMovement>().speed = -4.0f;
@@ -133,7 +143,7 @@ public static class Scenes
         GameObject body = Make("Boss Body", parent: root.transform);
         GameObject core = Make("Boss Core", "Boss", parent: body.transform);
         Boss boss = core.AddComponent<Boss>();
-        boss.enemyExplosion = Effect("Enemy Explosion");
+        boss.enemyExplosion = enemyExplosion;
         boss.bigFinalExplosion = Effect("Big Final Explosion");
         core.AddComponent<SpriteRenderer>();
         core.AddComponent<BoxCollider2D>();
@@ -142,7 +152,7 @@ public static class Scenes
         foreach (string side in new[] { "Left", "Right" })
         {
             GameObject canon = Make("Boss " + side + " Canon", "Boss" + side + "Canon", side == "Left" ? -1.0f : 1.0f, -0.3f, body.transform);
-            canon.AddComponent<BossCanon>().enemyExplosion = boss.enemyExplosion;
+            canon.AddComponent<BossCanon>().enemyExplosion = enemyExplosion;
             canon.AddComponent<SpriteRenderer>();
             canon.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
             Contact(canon, 0);
@@ -179,15 +189,12 @@ public static class Scenes
     {
         DestroyByContact contact = obj.AddComponent<DestroyByContact>();
         contact.scorevalue = scoreValue;
-        contact.playerExplosion = Effect("Player Explosion");
-        contact.playerHitSound = Effect("Player Hit Sound");
+        contact.playerExplosion = playerExplosion;
+        contact.playerHitSound = playerHitSound;
         if (scoreValue == 0)
             return;
-        contact.enemyExplosion = Effect("Enemy Explosion");
-        contact.powerUp = Body("Power-up", "PowerUP", 0.4f, 0.4f);
-        contact.powerUp.AddComponent<PowerUP>().pickUpSound = Effect("Pick Up Sound");
-        contact.powerUp.AddComponent<StraightMovement>().speed = -1.0f;
-        Engine.Prefab(contact.powerUp);
+        contact.enemyExplosion = enemyExplosion;
+        contact.powerUp = powerUp;
     }
 
     static GameObject Effect(string name)
