@@ -52,7 +52,7 @@ public class Boss : MonoBehaviour {
                 GameObject.FindWithTag("BossShield").GetComponent<SpriteRenderer>().enabled = false;
                 vulnerable = true;
                 // Guard keeps the flashing coroutine from being started again every frame. The
-                // flag is never cleared, so later vulnerable windows do not flash again.
+                // coroutine clears it when it ends, so later vulnerable windows flash again.
                 if (!flashingRedStarted) {
                     StartCoroutine(FlashVulnerablePart());
                 }
@@ -99,6 +99,7 @@ public class Boss : MonoBehaviour {
             yield return new WaitForSeconds(1.0f);
         }
         GetComponent<SpriteRenderer>().color = Color.white;
+        flashingRedStarted = false;
     }
 
     private void DecrementLifeBar () {
