@@ -126,7 +126,8 @@ public class GameController : MonoBehaviour
         if (gameOver == false)
         {
             yield return new WaitForSeconds(startWait);
-            StartCoroutine(SpawnBoss());
+            if (gameOver == false)
+                StartCoroutine(SpawnBoss());
         }
     }
 
