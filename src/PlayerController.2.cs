@@ -148,6 +148,7 @@ public partial class PlayerController : MonoBehaviour
 			StartCoroutine(playerHitFlash());
 
 			// The top slot is cleared first, because playerLevel still indexes it at this point.
+			Destroy(shotSpawns[playerLevel - 1].gameObject);
 			shotSpawns[playerLevel - 1] = null;
 			playerLevel--;
 			LevelCheck(playerLevel);
