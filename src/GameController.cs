@@ -123,11 +123,10 @@ public class GameController : MonoBehaviour
             yield return new WaitForSeconds(roundWait);
         }
 
+        yield return new WaitForSeconds(startWait);
         if (gameOver == false)
         {
-            yield return new WaitForSeconds(startWait);
-            if (gameOver == false)
-                StartCoroutine(SpawnBoss());
+            StartCoroutine(SpawnBoss());
         }
     }
 
