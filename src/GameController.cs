@@ -145,12 +145,12 @@ public class GameController : MonoBehaviour
         {
             startingDirection = true;
         }
-        GameObject WaveEnemyB = (GameObject)Instantiate(shipType, spawnPosition, spawnRotation);
+        GameObject WaveEnemyB = Instantiate(shipType, spawnPosition, spawnRotation);
         // Five children are parented under one container, spawnBWait apart. DestroyByContact
         // counts these children to detect the end of the wave.
         for (int i = 0; i < 5; i++)
         {
-            GameObject childObject = (GameObject)Instantiate(ship, spawnPosition, spawnRotation);
+            GameObject childObject = Instantiate(ship, spawnPosition, spawnRotation);
             childObject.transform.parent = WaveEnemyB.transform;
             yield return new WaitForSeconds(spawnBWait);
         }

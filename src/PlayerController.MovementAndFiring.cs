@@ -161,7 +161,7 @@ public partial class PlayerController : MonoBehaviour
 	{
 		// The clone copies slot 0 and is parented to the ship; LevelCheck then moves it to its
 		// place.
-		Transform newShotSpawn = Instantiate (shotSpawns [0], shotSpawns [0].transform.position, shotSpawns [0].transform.rotation) as Transform;
+		Transform newShotSpawn = Instantiate (shotSpawns [0], shotSpawns [0].transform.position, shotSpawns [0].transform.rotation);
 		newShotSpawn.parent = transform;
 		shotSpawns [pLevel - 1] = newShotSpawn;
 	}
