@@ -1,4 +1,4 @@
-// The start: plays the scenes from typed commands and prints what the screen shows.
+// Plays the scenes from typed commands and prints what the screen shows.
 using System;
 using System.Globalization;
 using System.Linq;

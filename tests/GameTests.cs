@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Each job played through the scenes as the start builds them and the stand-in's loop.
+// Each feature played through the scenes as example/ builds them, on the engine stand-in's loop.
 public class GameTests
 {
     static GameController game;
